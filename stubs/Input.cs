@@ -43,12 +43,12 @@ namespace UnityEngine {
 		}
 
 		// Turns what the host holds into this frame's state: button edges, pointer movement since the
-		// last frame, and touch phases (Began, Moved or Stationary, then Ended the frame after lifting).
+		// last frame while held, and touch phases (Began, Moved or Stationary, then Ended the frame after lifting).
 		internal static void BeginFrame () {
 			held = host.held;
 			down = held && !prevHeld;
 			up = !held && prevHeld;
-			delta = host.pos - prevPos;
+			delta = held && prevHeld ? host.pos - prevPos : Vector3.zero;
 			prevHeld = held;
 			prevPos = host.pos;
 			var list = new List<Touch> ();

@@ -179,7 +179,7 @@ namespace UnityEngine {
 			if (done) return;
 			if (owner.IsDestroyed || !owner.gameObject.activeInHierarchy) { done = true; return; }
 			bool ready = wait switch {
-				WaitForSeconds _ => Host.time >= until - 1e-9,
+				WaitForSeconds _ => Host.time >= until - 1e-4,
 				Coroutine c => c.done,
 				_ => Host.frameCount > frame
 			};
