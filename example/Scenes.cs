@@ -158,7 +158,7 @@ public static class Scenes {
 	static GameObject Pickup (string name, string tag, System.Action<GameObject> script) {
 		GameObject go = Obj (name);
 		go.tag = tag;
-		Box (go, Vector3.zero, new Vector3 (3, 3, 3), true);
+		Box (go, Vector3.zero, new Vector3 (6, 6, 6), true);
 		script (go);
 		return Host.Prefab (go);
 	}
