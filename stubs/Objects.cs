@@ -24,8 +24,7 @@ namespace UnityEngine {
 
 		public static void Destroy (Object obj) => Destroy (obj, 0);
 		public static void Destroy (Object obj, float t) {
-			GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
-			if (go != null) Host.destroyAt[go] = Time.time + t;
+			if (obj is GameObject go) Host.destroyAt[go] = Time.time + t;
 		}
 
 		public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation) where T : Object {

@@ -312,10 +312,15 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void FpsLabelAndSortingLayers () {
+	public void FpsLabelShowsFrameTime () {
 		Play.Load ("dr01");
 		Host.Wait (2);
 		Assert.Contains ("label: 16.7 ms (60 fps)", Host.Show ());
+	}
+
+	[Fact]
+	public void DronePlaneAndTrailTakeTheirSortingLayers () {
+		Play.Load ("dr01");
 		Assert.Equal ("sl_drone", Play.At ("/drone/Plane").GetComponent<Renderer> ().sortingLayerName);
 		Assert.Equal ("sl_drone_trail", Play.At ("/drone/trail").GetComponent<Renderer> ().sortingLayerName);
 	}
