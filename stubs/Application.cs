@@ -49,7 +49,6 @@ namespace UnityEngine {
 		public static void SetInt (string key, int value) { Values["i:" + key] = value.ToString (); Save (); }
 		public static string GetString (string key, string defaultValue = "") => Values.TryGetValue ("s:" + key, out string v) ? v : defaultValue;
 		public static void SetString (string key, string value) { Values["s:" + key] = value; Save (); }
-		public static void DeleteAll () { Values.Clear (); Save (); }
 	}
 
 	public static class Resources {

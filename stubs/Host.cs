@@ -27,7 +27,6 @@ namespace UnityEngine {
 		public static string SceneName { get; private set; }
 		public static List<string> Log { get; private set; } = new List<string> ();
 		public static List<string> Sounds { get; private set; } = new List<string> ();
-		public static List<string> Errors { get; private set; } = new List<string> ();
 
 		// Everything the engine and its services keep between frames goes back to a fresh start.
 		public static void Reset () {
@@ -37,7 +36,6 @@ namespace UnityEngine {
 			screenshots = new List<string> ();
 			Log = new List<string> ();
 			Sounds = new List<string> ();
-			Errors = new List<string> ();
 			scenes.Clear ();
 			pendingScene = SceneName = null;
 			frameCount = 0;
@@ -49,7 +47,6 @@ namespace UnityEngine {
 			Physics.Reset ();
 			GUI.labels.Clear ();
 			Vungle.Reset ();
-			GoogleMobileAds.Api.InterstitialAd.shown = 0;
 		}
 
 		public static void RegisterScene (string name, System.Action build) => scenes[name] = build;
@@ -100,7 +97,6 @@ namespace UnityEngine {
 			try {
 				m.Invoke (target, arg == null ? null : new[] { arg });
 			} catch (TargetInvocationException e) {
-				Errors.Add (e.InnerException.ToString ());
 				Print ("Exception in " + target.GetType ().Name + "." + message + ": " + e.InnerException.Message);
 			}
 		}

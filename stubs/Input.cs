@@ -9,7 +9,6 @@ namespace UnityEngine {
 	public enum KeyCode { None, LeftControl, RightControl, UpArrow, DownArrow, LeftArrow, RightArrow }
 
 	public struct Touch {
-		public int fingerId;
 		public Vector2 position;
 		public TouchPhase phase;
 	}
@@ -55,11 +54,11 @@ namespace UnityEngine {
 			for (int i = 0; i < fingers.Length; i++) {
 				TouchPhase phase = i >= current.Length || current[i].phase == TouchPhase.Ended ? TouchPhase.Began
 					: current[i].position == fingers[i] ? TouchPhase.Stationary : TouchPhase.Moved;
-				list.Add (new Touch { fingerId = i, position = fingers[i], phase = phase });
+				list.Add (new Touch { position = fingers[i], phase = phase });
 			}
 			for (int i = fingers.Length; i < current.Length; i++)
 				if (current[i].phase != TouchPhase.Ended)
-					list.Add (new Touch { fingerId = i, position = current[i].position, phase = TouchPhase.Ended });
+					list.Add (new Touch { position = current[i].position, phase = TouchPhase.Ended });
 			current = list.ToArray ();
 		}
 	}

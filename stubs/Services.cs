@@ -23,15 +23,11 @@ namespace GoogleMobileAds.Api {
 	}
 
 	public class InterstitialAd {
-		internal static int shown;
 		bool loaded;
 		public InterstitialAd (string adUnitId) { }
 		public void LoadAd (AdRequest request) => loaded = true;
 		public bool IsLoaded () => loaded;
-		public void Show () {
-			shown++;
-			UnityEngine.Host.Print ("interstitial shown");
-		}
+		public void Show () => UnityEngine.Host.Print ("interstitial shown");
 	}
 }
 
