@@ -66,7 +66,6 @@ namespace UnityEngine {
 		internal bool active = true;
 		public string tag = "Untagged";
 		public Transform transform { get; }
-		public GameObject gameObject => this;
 
 		public GameObject (string name) : this (name, true) { }
 		internal GameObject (string name, bool addToScene) {
@@ -186,7 +185,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public class Transform : Component, IEnumerable {
+	public class Transform : Component {
 		internal readonly List<Transform> children = new List<Transform> ();
 		Transform parentT;
 		public Vector3 localPosition;
@@ -197,7 +196,6 @@ namespace UnityEngine {
 		public Transform root => parentT == null ? this : parentT.root;
 		public int childCount => children.Count;
 		public Transform GetChild (int index) => children[index];
-		public IEnumerator GetEnumerator () => children.GetEnumerator ();
 
 		public void SetParent (Transform p, bool worldPositionStays = true) {
 			Vector3 pos = position;
