@@ -21,7 +21,8 @@ public static class Program {
 			try {
 				switch (w[0]) {
 				case "click":
-					if (!Host.Click (w[1])) Console.WriteLine ("no active button at " + w[1]);
+					string path = line.Trim ().Substring (w[0].Length).Trim ();
+					if (!Host.Click (path)) Console.WriteLine ("no active button at " + path);
 					break;
 				case "press":
 					Host.Press (Number (w[1]), Number (w[2]));

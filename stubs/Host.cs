@@ -110,12 +110,16 @@ namespace UnityEngine {
 
 		static bool Live (MonoBehaviour b) => !b.IsDestroyed && b.enabled && b.gameObject.activeInHierarchy;
 
+		// Scripts that a Start activates have their own Start in the same pass, before any Update.
 		static void StartPass () {
-			foreach (var b in Behaviours ())
-				if (b.awoken && !b.started && Live (b)) {
-					b.started = true;
-					Send (b, "Start");
-				}
+			for (bool again = true; again;) {
+				again = false;
+				foreach (var b in Behaviours ())
+					if (b.awoken && !b.started && Live (b)) {
+						b.started = again = true;
+						Send (b, "Start");
+					}
+			}
 		}
 
 		static void SendAll (string message) {
@@ -191,10 +195,10 @@ namespace UnityEngine {
 		// Invokes the onClick of the active button at that path, then runs one frame. As in Unity,
 		// where clicks are handled among the Updates, every script has had its Start first.
 		public static bool Click (string path) {
+			StartPass ();
 			Transform t = FindPath (path.TrimStart ('/'));
 			Button b = t?.GetComponent<Button> ();
 			if (b == null || !t.gameObject.activeInHierarchy) return false;
-			StartPass ();
 			b.onClick.Invoke ();
 			Frame ();
 			return true;
@@ -212,8 +216,8 @@ namespace UnityEngine {
 
 		static string PathOf (Transform t) => (t.parent == null ? "" : PathOf (t.parent)) + "/" + t.name;
 
-		// The scene name, each rigidbody, each active Text and Image, the sounds since the last
-		// report and the last OnGUI's labels.
+		// The scene name, each rigidbody, each active Text and Image (with its sprite where one is
+		// set), the sounds since the last report and the last OnGUI's labels.
 		public static string Show () {
 			var s = new StringBuilder ("scene " + SceneName + "\n");
 			var all = roots.SelectMany (r => r.transform.Walk (false)).ToList ();
@@ -221,7 +225,7 @@ namespace UnityEngine {
 				s.Append ($"{PathOf (rb.transform)}: position {rb.transform.position} velocity {rb.velocity} rotation {rb.transform.rotation.eulerAngles}\n");
 			foreach (var t in all) {
 				if (t.GetComponent<Text> () is Text text) s.Append ($"{PathOf (t)} = {text.text}\n");
-				if (t.GetComponent<Image> () is Image img && img.sprite != null) s.Append ($"{PathOf (t)} sprite {img.sprite.name}\n");
+				if (t.GetComponent<Image> () is Image img) s.Append ($"{PathOf (t)} image" + (img.sprite == null ? "" : $" sprite {img.sprite.name}") + "\n");
 			}
 			float ahead = all.Select (t => t.GetComponent<Rigidbody> ()).FirstOrDefault (r => r != null)?.transform.position.x ?? 0;
 			foreach (var tagged in all.Where (t => t.tag != "Untagged").GroupBy (t => t.tag)) {
