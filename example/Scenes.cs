@@ -164,6 +164,8 @@ public static class Scenes {
 	}
 
 	static void BuildGame (bool pro) {
+		Audio<AudioFX> ("audio_fx");
+		Audio<AudioDrone> ("audio_drone");
 		GameObject drone = Obj ("drone", null, 0, 0.5f, 0);
 		drone.transform.rotation = Quaternion.Euler (0, 90, 0);
 		drone.AddComponent<Rigidbody> ().mass = 8;
@@ -195,8 +197,6 @@ public static class Scenes {
 		cam.AddComponent<Camera> ();
 		CameraFollow follow = cam.AddComponent<CameraFollow> ();
 		cam.AddComponent<FPSDisplay> ();
-		Audio<AudioFX> ("audio_fx");
-		Audio<AudioDrone> ("audio_drone");
 
 		Transform canvas = Obj ("Canvas").transform;
 		GameObject menu = Obj ("canvas_menu", canvas);

@@ -348,7 +348,8 @@ public class GameTests {
 
 	[Fact]
 	public void EngineAndEffectSoundsFollowMute () {
-		Play.Game ("dr01", () => PlayerPrefsX.SetBool ("dr_prefsX_mute", true));
+		Play.Load ("dr01", () => PlayerPrefsX.SetBool ("dr_prefsX_mute", true));
+		Host.Wait (0.7f);
 		Host.Press (200, 300);
 		Host.Wait (3);
 		Play.Click ("/Canvas/button_pause");
