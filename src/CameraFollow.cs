@@ -113,6 +113,8 @@ public class CameraFollow : MonoBehaviour
 								camPosOffX = 6;
 								camPosMaxY = 57.2f;
 								camPosOffY = 1;
+								this.GetComponent<Camera> ().enabled = true;
+								frontCamera.gameObject.SetActive (false);
 								// View 3 eases in, so switching ends only near z = -8 and after at
 								// least one second, blocking further switches meanwhile.
 								if (transform.position.z < -7.999f && Time.fixedTime - switchTime >= 1) {

@@ -70,8 +70,8 @@ class ColorHSV {
 		if (s == 0) {
 			return new Color(v, v, v, a);
 		}
-		float hh = h / 60f;
-		// Sector 0 to 5 picks channel order; h of exactly 360 gives 6 and falls to default.
+		float hh = h % 360 / 60f;
+		// Sector 0 to 5 picks channel order; h of exactly 360 wraps to 0 (red).
 		int sector = (int)Mathf.Floor(hh);
 		float fractionalSector = hh - sector;
 		float p = v * (1 - s);

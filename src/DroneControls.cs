@@ -351,9 +351,8 @@ public class DroneControls : MonoBehaviour
 	{
 		flyAngelOffY = ay;
 		if (!isFliping) {
-			// Only yaw is aimed at 90 + offset; transform.rotation.x and .z are quaternion
-			// components, not Euler degrees, passed as angles.
-			transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(transform.rotation.x, 90 + flyAngelOffY, transform.rotation.z), 0.02f);
+			// Only yaw is aimed at 90 + offset; pitch and roll are kept.
+			transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(transform.rotation.eulerAngles.x, 90 + flyAngelOffY, transform.rotation.eulerAngles.z), 0.02f);
 		}
 	}
 
@@ -375,7 +374,7 @@ public class DroneControls : MonoBehaviour
 		}
 	}
 
-	protected void flyForward(float flyForce = 0)
+	protected void flyForward(float flyForce = float.NaN)
 	{
 		if (isFirstFly) {
 			AudioFX.playLoopSound();
@@ -393,7 +392,7 @@ public class DroneControls : MonoBehaviour
 		if (this.rb.velocity.magnitude > DRONE_MAX_SPEED) {
 			this.rb.velocity = this.rb.velocity.normalized * DRONE_MAX_SPEED;
 		} else if (PLAYER_SCRENE == 3) {
-			if (flyForce != 0) {
+			if (!float.IsNaN(flyForce)) {
 				if (flyForce < 0) {
 					// Backward push in scene 3 brakes x velocity by 8% instead while the drone is
 					// more than 35 units short of DroneFlying.drone_max_pos_x.
@@ -437,14 +436,14 @@ public class DroneControls : MonoBehaviour
 		rb.angularVelocity = Vector3.zero;
 		if (!isFliping) {
 			if (PLAYER_SCRENE == 3) {
-				transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(flyAngleFB, 90 + flyAngelOffY, transform.rotation.z), 0.02f);
+				transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(flyAngleFB, 90 + flyAngelOffY, transform.rotation.eulerAngles.z), 0.02f);
 			} else {
 				transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(flyAngleFB, 90, 0), 0.06f);
 			}
 		}
 	}
 
-	protected void flyLeftRight(float flyForce = 0)
+	protected void flyLeftRight(float flyForce = float.NaN)
 	{
 		if (isFirstFly) {
 			AudioFX.playLoopSound();
@@ -457,13 +456,13 @@ public class DroneControls : MonoBehaviour
 				AudioDrone.droneFlyUpSound();
 			}
 		}
-		if (flyForce != 0) {
+		if (!float.IsNaN(flyForce)) {
 			rb.AddForce(new Vector3(0, 0, flyForce * 1.4f));
 		} else {
 			rb.AddForce(new Vector3(0, 0, DRONE_FLY_FORCE * 1.4f));
 		}
 		if (!isFliping) {
-			transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(transform.rotation.x, 90 + flyAngelOffY, flyAngleLR), 0.02f);
+			transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(transform.rotation.eulerAngles.x, 90 + flyAngelOffY, flyAngleLR), 0.02f);
 		}
 	}
 

@@ -418,11 +418,11 @@ public class DroneControlsPro : DroneControls {
 
 						flyAngleFB = pend.y / CTRL_POS_Y * CTRL_FLY_ANGLE;
 						// With the mouse only the sign of the stick matters; any deflection gives
-						// full forward/back and sideways force.
-						flyForward ((pend.y < 0 ? -1 : 1) * DroneControls.DRONE_FLY_FORCE);
+						// full forward/back and sideways force, a centred axis none.
+						flyForward ((pend.y < 0 ? -1 : pend.y > 0 ? 1 : 0) * DroneControls.DRONE_FLY_FORCE);
 
 						flyAngleLR = -pend.x / CTRL_POS_X * CTRL_FLY_ANGLE;
-						flyLeftRight ((pend.x < 0 ? 1 : -1) * DroneControls.DRONE_FLY_FORCE);
+						flyLeftRight ((pend.x < 0 ? 1 : pend.x > 0 ? -1 : 0) * DroneControls.DRONE_FLY_FORCE);
 					}
 				}
 			} else {

@@ -77,7 +77,7 @@ public class MenuButtonClick : MonoBehaviour {
 
 	public static void shareButtonClick()
 	{
-		if (Application.platform != RuntimePlatform.OSXEditor) {
+		if (Application.platform == RuntimePlatform.Android) {
 			AndroidJavaClass intentClass = new AndroidJavaClass ("android.content.Intent");
 			AndroidJavaObject intentObject = new AndroidJavaObject ("android.content.Intent");
 			intentObject.Call<AndroidJavaObject> ("setAction", intentClass.GetStatic<string> ("ACTION_SEND"));

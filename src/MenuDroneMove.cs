@@ -357,11 +357,10 @@ public class MenuDroneMove : MonoBehaviour {
 	}
 
 	public void gotGiftNewA(){
-		// The claim is stored and the button hidden before the busy check, so a press during
-		// another animation uses up the gift without adding gems.
-		PlayerPrefs.SetInt ("dr_prefs_giftnewa", 1);
-		buttonGiftNewA.SetActive (false);
+		// A press during another animation is ignored, so the gift stays unclaimed.
 		if (!gotGiftAnimRuning) {
+			PlayerPrefs.SetInt ("dr_prefs_giftnewa", 1);
+			buttonGiftNewA.SetActive (false);
 			StartCoroutine (gotGiftAnimNewA ());
 		}
 	}

@@ -75,6 +75,9 @@ public class GameTests {
 	public void ProSticksFollowTouchAndMouse () {
 		Play.Game ("dr03");
 		Transform left = Play.At ("/Canvas/controller_panel/stick_left/base"), right = Play.At ("/Canvas/controller_panel/stick_right/base");
+		Host.Touch (new Vector2 (1000, 300));
+		Host.Wait (0.2f);
+		Assert.Equal (Vector3.zero, Velocity);
 		Host.Touch (new Vector2 (300, 300), new Vector2 (1000, 300));
 		Host.Wait (0.1f);
 		Host.Touch (new Vector2 (340, 400), new Vector2 (1000, 350));
@@ -92,6 +95,10 @@ public class GameTests {
 		Assert.Equal (63, left.localPosition.y);
 
 		Play.Game ("dr03");
+		Host.Press (1000, 300);
+		Host.Wait (0.2f);
+		Assert.Equal (Vector3.zero, Velocity);
+		Host.Release ();
 		Host.Press (300, 300);
 		Host.Wait (0.1f);
 		Host.Press (300, 250);
@@ -302,6 +309,7 @@ public class GameTests {
 		Assert.Contains ("ShowLeaderboardUI YOUR_LEADERBOARD_ID_CAMERA_2", Host.Log);
 		Play.Click ("/Canvas/canvas_menu/button_rate");
 		Assert.Contains (Host.Log, l => l.StartsWith ("OpenURL market://"));
+		Host.Touch ();
 		Play.Click ("/Canvas/canvas_menu/button_share");
 		Assert.True (Play.Active ("/Canvas/share_score_panel"));
 		Assert.Equal (Vector3.zero, Play.At ("/Canvas/canvas_menu").localScale);

@@ -235,6 +235,10 @@ public class MenuTests {
 	public void ShareSendsScreenshotWithCanvasHidden () {
 		Menu ();
 		Play.Click ("/menu_canvas/button_share");
+		Host.Wait (0.5f);
+		Assert.DoesNotContain (Host.Log, l => l.StartsWith ("startActivity"));
+		Host.Touch ();
+		Play.Click ("/menu_canvas/button_share");
 		Assert.False (Play.At ("/menu_canvas").GetComponent<Canvas> ().enabled);
 		Host.Wait (0.5f);
 		Assert.True (Play.At ("/menu_canvas").GetComponent<Canvas> ().enabled);
